@@ -1,0 +1,9 @@
+using TMPro;
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour.
+/// </summary>
+public class CoinAnimationView : MonoBehaviour
+{
+}
