@@ -54,10 +54,10 @@ public class ContentData
 
     public ContentData(object key, object value)
     {
-		// JsonUtility serializes only objects with serializable fields; a primitive or string key
-		// or value does not round-trip as itself.
-		_key = JsonUtility.ToJson(key);
-		_value = JsonUtility.ToJson(value);
+		// JsonUtility serializes only objects with serializable fields, so an enum, number or
+		// string key or value is kept as its invariant text instead.
+		_key = ToText(key);
+		_value = ToText(value);
     }
 	
 	public T GetKey<T>() 
@@ -65,15 +65,37 @@ public class ContentData
 		if (_key == null) { return default (T); }
 		// Decodes once and caches; a later call with a different T still returns the cached object
 		// and can fail the cast.
-		if (key == null) { key = JsonUtility.FromJson<T> (_key); }
+		if (key == null) { key = FromText<T> (_key); }
 		return (T)key;
 	}	
 
 	public T GetValue<T>()
 	{
 		if (_value == null) { return default (T); }
-		if (value == null) { value = JsonUtility.FromJson<T> (_value); }
+		if (value == null) { value = FromText<T> (_value); }
 		return (T)value;
+	}
+
+	private static string ToText(object o)
+	{
+		if (o is Enum || o is string || (o != null && o.GetType().IsPrimitive))
+		{
+			return Convert.ToString(o, System.Globalization.CultureInfo.InvariantCulture);
+		}
+		return JsonUtility.ToJson(o);
+	}
+
+	private static T FromText<T>(string text)
+	{
+		if (typeof(T).IsEnum)
+		{
+			return (T)Enum.Parse(typeof(T), text);
+		}
+		if (typeof(T) == typeof(string) || typeof(T).IsPrimitive)
+		{
+			return (T)Convert.ChangeType(text, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+		}
+		return JsonUtility.FromJson<T>(text);
 	}
 }
 

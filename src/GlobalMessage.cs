@@ -71,7 +71,7 @@ public class GlobalMessage : MonoBehaviour
         }
     }
 
-    public GlobalMessage Message(List<Message> messages, bool loop, int fontSize = 65)
+    public GlobalMessage Message(List<Message> messages, bool loop = false, int fontSize = 65)
     {
         this.messages = messages;
         this.loop = loop;

@@ -147,7 +147,7 @@ public class ModalCollection
     /// With status false the button is marked as bought: it is disabled, its cost label is hidden,
     /// and the counter goes up. The activate button is only shown once every item is bought.
     /// </summary>
-    public void ChangeStatusBuyItem(GameObject pay, bool status)
+    public void ChangeStatusBuyItem(GameObject pay, bool status = false)
     {
         pay.GetComponent<Button>().interactable = status;
         pay.transform.GetChild(0).gameObject.SetActive(status);

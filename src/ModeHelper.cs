@@ -7,7 +7,7 @@ using System.Reflection;
 /// </summary>
 public static class ModeHelper
 {
-    public static DeckRelationshipInformation DeckInformation(Deck deck, Card cardTo, object underCard)
+    public static DeckRelationshipInformation DeckInformation(Deck deck, Card cardTo, object underCard = null)
     {        
         // Only an exact SpotCard type takes the spot route; anything else not a Card is treated as
         // a null under card.

@@ -145,7 +145,7 @@ public class TrackController : RootChild {
             //UnDo Hint
             if (this.card != null) {
 
-                DeckRelationshipInformation relationship = mode.deck.DeckInformation(this.card);
+                DeckRelationshipInformation relationship = ModeHelper.DeckInformation(mode.deck, this.card, null);
                 TypePile.PileType oPile = relationship.pileTypeOrigin;
 
                 if (oPile != orderExecute[i].type) {

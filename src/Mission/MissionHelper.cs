@@ -201,14 +201,13 @@ namespace Mission
         }
 
         /// <summary>
-        /// Returns the reward only when completed and marks it obtained, but does not check
-        /// isObtained, so repeated calls pay again.
+        /// Returns the reward only when completed and not yet obtained, and marks it obtained.
         /// </summary>
         public static int GetReward(MissionEnum mission)
         {
             var info = MissionInformation(mission);
 
-            if(info != null && info.isCompleted)
+            if(info != null && info.isCompleted && !info.missionRecord.isObtained)
             {
                 info.missionRecord.isObtained = true;
 
@@ -340,9 +339,7 @@ namespace Mission
                 {
                     completed++;
 
-                    // Despite the counter's name, this counts completed missions whose reward has
-                    // been obtained.
-                    if (missionInformation.missionRecord.isObtained)
+                    if (!missionInformation.missionRecord.isObtained)
                     {
                         completedAndNoClamed++;
                     }
@@ -364,7 +361,7 @@ namespace Mission
                 {
                     completed++;
 
-                    if (missionInformation.missionRecord.isObtained)
+                    if (!missionInformation.missionRecord.isObtained)
                     {
                         completedAndNoClamed++;
                     }
@@ -386,7 +383,7 @@ namespace Mission
                 {
                     completed++;
 
-                    if (missionInformation.missionRecord.isObtained)
+                    if (!missionInformation.missionRecord.isObtained)
                     {
                         completedAndNoClamed++;
                     }

@@ -1,0 +1,7 @@
+/// <summary>
+/// The model behind a view: a Card or a SpotCard.
+/// </summary>
+public interface ICommunication
+{
+    object GetModel();
+}

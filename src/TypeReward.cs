@@ -1,0 +1,5 @@
+public enum TypeReward
+{
+    Simple,
+    Premium
+}
