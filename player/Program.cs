@@ -181,6 +181,11 @@ public static class Player
 
     static void Press(string name, int n)
     {
+        if (name == "")
+        {
+            Error("press NAME [N]");
+            return;
+        }
         Button button = null;
         foreach (var item in Scenes.Visible())
         {

@@ -91,8 +91,9 @@ public static class Scenes
     }
 
     /// <summary>
-    /// The scene's name and the screen size, then a line per object that draws or takes input:
-    /// path, world position, sprite, text and button.
+    /// The scene's name and the screen size, then a line per object that shows a sprite, a text or
+    /// a button: path, world position, sprite (and its tint), text and button. A card's collider
+    /// is on the object whose Face child has the sprite, so the Face line names the card.
     /// </summary>
     public static string Show()
     {
@@ -129,13 +130,10 @@ public static class Scenes
         }
 
         var image = go.GetComponent<Image>();
-        if (image != null && image.enabled)
+        if (image != null && image.enabled && image.sprite != null)
         {
             shown = true;
-            if (image.sprite != null)
-            {
-                line.Append(" sprite=" + image.sprite.name);
-            }
+            line.Append(" sprite=" + image.sprite.name);
         }
 
         string text = null;
@@ -160,12 +158,6 @@ public static class Scenes
         {
             shown = true;
             line.Append(button.interactable ? " button" : " button(disabled)");
-        }
-
-        var box = go.GetComponent<BoxCollider2D>();
-        if (box != null && box.enabled)
-        {
-            shown = true;
         }
 
         return shown ? line.ToString() : null;

@@ -36,7 +36,14 @@ namespace UnityEngine
         {
             if (!IsObject(type)) throw new ArgumentException("JSON must represent an object type.");
             if (string.IsNullOrEmpty(json)) return null;
-            return JsonConvert.DeserializeObject(json, type, settings);
+            try
+            {
+                return JsonConvert.DeserializeObject(json, type, settings);
+            }
+            catch (JsonException e)
+            {
+                throw new ArgumentException("JSON parse error: " + e.Message);
+            }
         }
 
         static bool IsObject(Type t)

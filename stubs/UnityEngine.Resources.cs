@@ -44,7 +44,7 @@ namespace UnityEngine
         {
             Object o;
             string key = type.FullName + ":" + path;
-            if (!cache.TryGetValue(key, out o)) cache[key] = o = (Object)Activator.CreateInstance(type == typeof(Object) ? typeof(Object) : type, true);
+            if (!cache.TryGetValue(key, out o)) cache[key] = o = (Object)Activator.CreateInstance(type, true);
             o.name = path;
             return o;
         }
