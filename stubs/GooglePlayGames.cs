@@ -1,8 +1,10 @@
 // Stand-in for the Google Play Games plugin (GooglePlayGames, GooglePlayGames.BasicApi,
 // GooglePlayGames.BasicApi.SavedGame): plain stand-in whose sign-in always succeeds and whose
 // saved games are files under cloud/ in the data folder (Application.persistentDataPath). No
-// conflicts arise; every callback is called at once.
+// conflicts arise; every callback is called at once, except a commit's, which comes a moment
+// later, as over the network.
 using System;
+using System.Collections;
 using System.IO;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
@@ -152,10 +154,21 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
     /// <summary>
     /// Saved games as files: cloud/NAME in the data folder. A slot not yet written reads as no
-    /// bytes. Reading or committing needs open metadata; a commit closes it.
+    /// bytes. Reading or committing needs open metadata; a commit closes it. A commit is written
+    /// at once and answered 0.4 s (real time) later, so what shows while a save is on (the
+    /// "Saving" message) is seen.
     /// </summary>
     internal class FileSavedGameClient : ISavedGameClient
     {
+        private const float commitSeconds = 0.4f;
+
+        // Runs the late answers, on an object kept across scenes, made again after a reset.
+        private class Network : MonoBehaviour
+        {
+        }
+
+        private static Network network;
+
         private class Metadata : ISavedGameMetadata
         {
             public bool IsOpen { get; set; }
@@ -199,7 +212,19 @@ namespace GooglePlayGames.BasicApi.SavedGame
             File.WriteAllBytes(path, updatedBinaryData);
             Debug.Log("Play Games: commit saved game " + open.Filename + " (" + updatedBinaryData.Length + " bytes)");
             open.IsOpen = false;
-            callback(SavedGameRequestStatus.Success, open);
+            if (network == null)
+            {
+                GameObject go = new GameObject("Play Games");
+                UnityEngine.Object.DontDestroyOnLoad(go);
+                network = go.AddComponent<Network>();
+            }
+            network.StartCoroutine(Answer(callback, open));
+        }
+
+        private static IEnumerator Answer(Action<SavedGameRequestStatus, ISavedGameMetadata> callback, ISavedGameMetadata metadata)
+        {
+            yield return new WaitForSecondsRealtime(commitSeconds);
+            callback(SavedGameRequestStatus.Success, metadata);
         }
     }
 }

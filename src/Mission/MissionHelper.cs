@@ -56,7 +56,7 @@ namespace Mission
 
                 new Goal(){code = MissionEnum.SpiderMode_Win10GamesBeforeFinishWeekend, count = 10, reward = 30, title = "Weekly Mission", text = "Win 10 Spider Games before the end of the week" },
 
-                new Goal(){code = MissionEnum.KlondikeMode_Win3Minutes, count = 3 * 60, reward = 20, title = "Weekly Mission", text = "Win a Klondike Game in less than 3 minutes" },
+                new Goal(){code = MissionEnum.KlondikeMode_Win3Minutes, count = 1, reward = 20, title = "Weekly Mission", text = "Win a Klondike Game in less than 3 minutes" },
 
                 new Goal(){code = MissionEnum.FreeCellModel_Win10GamesBeforeFinishWeekend, count = 10, reward = 30, title = "Weekly Mission", text = "Win 10 Freecell Games before the end of the week" },
 
