@@ -20,8 +20,9 @@ public class PrizeCoinController
 
     public void GeneratePrizeCoin(HistoryMovement lastMove)
     {
-        if (gameCompleted || lastMove.old == null || !ValidatePrizeCoin()) return;
-        if (!ValidateVariationBoard(lastMove)) return;
+        // The board check comes first: ValidatePrizeCoin counts the coin it allows.
+        if (gameCompleted || lastMove.old == null || !ValidateVariationBoard(lastMove)) return;
+        if (!ValidatePrizeCoin()) return;
 
         Vector3 pos = CalculatePosition(lastMove);
         CoinHelper.CreateCoinWithPanel(pos, null, !GlobalSettings.leftOrientation ? ModeView.Vertical : ModeView.Horizontal);

@@ -274,7 +274,7 @@ public class TrackController : RootChild {
 
                 // Removes duplicate moves of the same card to Az.
                 for (int i = 0; i < solutions.Count; i++) {
-                    for (int j = i + 1; j < solutions.Count - 1; j++) {
+                    for (int j = i + 1; j < solutions.Count; j++) {
                         if (solutions[i].fromCard == solutions[j].fromCard
                         && solutions[i].toType == solutions[j].toType && solutions[i].toType == TypePile.PileType.Az) {
                             solutions.Remove(solutions[j]);

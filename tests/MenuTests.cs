@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -216,6 +217,37 @@ public class MenuTests
             Assert.StartsWith("scene Main", screen);
             Assert.Equal(2, Play.Log.Split("Ads: banner removed").Length - 1);
             Assert.Equal(1, Time.timeScale);
+        });
+    }
+
+    [Fact]
+    public void EscapeLeavesTheWinScreenAlone()
+    {
+        Isolated.Run(() =>
+        {
+            Play.NewGame("Klondike");
+            Deck deck = Play.Deck;
+            var cards = deck.deck;
+            foreach (Pile pile in deck.columnsAz.Concat(deck.columnsBoard).Concat(new[] { deck.draw, deck.discard }))
+            {
+                pile.cards.Clear();
+            }
+            Card king = cards.First(c => c.name == "Spade King");
+            deck.columnsBoard[0].cards.Add(king);
+            int az = 0;
+            foreach (var suit in cards.Where(c => c != king).OrderBy(c => c.value).GroupBy(c => c.suit))
+            {
+                deck.columnsAz[az++].cards.AddRange(suit);
+            }
+            cards.ForEach(c => c.isFaceUp = true);
+            Play.Main.boardController.UpdateView(true);
+            Play.Main.azController.UpdateView(true);
+            Assert.Contains("UI Win", Play.Run("tap " + Play.At(king), "show"));
+
+            string screen = Play.Run("key escape", "show");
+            Assert.Contains("UI Win", screen);
+            Assert.DoesNotContain("Menu(Clone)", screen);
+            Assert.Equal(0, Time.timeScale);
         });
     }
 }

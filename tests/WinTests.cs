@@ -17,7 +17,7 @@ public class WinTests
     /// <summary>
     /// Brings the dealt game near its end: the named cards lie face up on the board, one column per
     /// argument ("Heart King,Spade King"), the waste holds the named card or none, and every other
-    /// card is on its suit's foundation in order; stock and free cells are empty.
+    /// card is on its suit's foundation (Spider's one) in order; stock and free cells are empty.
     /// </summary>
     static void Arrange(string waste, params string[] columns)
     {
@@ -239,6 +239,43 @@ public class WinTests
             Assert.Equal(0, MissionHelper.GetReward(MissionEnum.GeneralMode_Win4TimesInARow));
             resume = MissionHelper.Resume(today);
             Assert.Equal(new[] { 7, 6, 0 }, new[] { resume.completed, resume.completedAndNotClaimed, resume.expired });
+        });
+    }
+
+    [Fact]
+    public void MissionsAreAssignedWithServerTimeAndResetOrReplacedByTheirCalls()
+    {
+        Isolated.Run(() =>
+        {
+            FieldInfo serverTime = typeof(TimeManager).GetField("serverTimeObtained", BindingFlags.NonPublic | BindingFlags.Static);
+            Player.Start();
+            serverTime.SetValue(null, false);
+            Assert.StartsWith("scene Main", Player.Run("wait 3") + Player.Run("show"));
+            MissionStore store = MissionHelper.missionStore;
+            Assert.Equal("  ", Counts());
+            serverTime.SetValue(null, true);
+            Play.Run("press Klondike", "wait 3", "key escape", "press Home", "wait 1");
+            Assert.Equal(new[] { MissionEnum.SpiderMode_Win7Minutes, MissionEnum.GeneralModel_Open10Envelopes, MissionEnum.Tutorial_Klondike_Freecell_4AsesInTheFoundationSpaces },
+                new[] { store.threeDayMissionRecord.Single().code, store.weeklyMissionRecord.Single().code, store.tutorialMissionRecord.Single().code });
+
+            // A reset clears a mission in progress, and a completed one only when forced.
+            MissionHelper.AddValueMission(MissionEnum.GeneralModel_Open10Envelopes, 3);
+            MissionHelper.AddValueMission(MissionEnum.SpiderMode_Win7Minutes);
+            MissionHelper.MissionReset(MissionEnum.GeneralModel_Open10Envelopes);
+            MissionHelper.MissionReset(MissionEnum.SpiderMode_Win7Minutes);
+            Assert.Equal("1 0 0", Counts());
+            MissionHelper.MissionReset(MissionEnum.SpiderMode_Win7Minutes, true);
+            Assert.Equal("0 0 0", Counts());
+
+            // A three-day mission expires from its fourth day and is replaced by the next in turn.
+            DateTime today = TimeManager.instance.getTime();
+            store.threeDayMissionRecord[0].date = today.AddDays(-4);
+            Assert.Equal(1, MissionHelper.Resume(today).expired);
+            Assert.Equal(MissionEnum.KlondikeMode_WinInLess150Moves, MissionHelper.ExpiredMissionChange(store.threeDayMissionRecord[0], today).code);
+            Assert.Equal(0, MissionHelper.Resume(today).expired);
+            store.indexTutorial = 10;
+            Assert.Null(MissionHelper.ExpiredMissionChange(store.tutorialMissionRecord[0], today));
+            Assert.Empty(store.tutorialMissionRecord);
         });
     }
 
