@@ -13,11 +13,10 @@ using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames
 {
-    public class PlayGamesPlatform : ISocialPlatform
+    public class PlayGamesPlatform : Local
     {
         private static PlayGamesPlatform instance;
 
-        private readonly UnityEngine.SocialPlatforms.Impl.LocalUser user = new UnityEngine.SocialPlatforms.Impl.LocalUser();
         private readonly ISavedGameClient savedGame = new FileSavedGameClient();
 
         public static bool DebugLogEnabled { get; set; }
@@ -48,9 +47,9 @@ namespace GooglePlayGames
             return Instance;
         }
 
-        public ILocalUser localUser
+        protected override string logName
         {
-            get { return user; }
+            get { return "Play Games"; }
         }
 
         public ISavedGameClient SavedGame
@@ -60,24 +59,12 @@ namespace GooglePlayGames
 
         public bool IsAuthenticated()
         {
-            return user.authenticated;
+            return localUser.authenticated;
         }
 
         public void Authenticate(Action<bool> callback)
         {
-            user.Authenticate(callback);
-        }
-
-        /// <summary>
-        /// Logs the achievement; the callback is told whether the user is signed in.
-        /// </summary>
-        public void ReportProgress(string achievementID, double progress, Action<bool> callback)
-        {
-            Debug.Log("Play Games: achievement " + achievementID + " progress " + progress);
-            if (callback != null)
-            {
-                callback(user.authenticated);
-            }
+            localUser.Authenticate(callback);
         }
     }
 }

@@ -59,11 +59,19 @@ namespace UnityEngine.SocialPlatforms
         }
 
         /// <summary>
+        /// The name the platform's log lines start with.
+        /// </summary>
+        protected virtual string logName
+        {
+            get { return "Social"; }
+        }
+
+        /// <summary>
         /// Logs the achievement; the callback is told whether the user is signed in.
         /// </summary>
         public void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            Debug.Log("Social: achievement " + achievementID + " progress " + progress);
+            Debug.Log(logName + ": achievement " + achievementID + " progress " + progress);
             if (callback != null)
             {
                 callback(user.authenticated);

@@ -71,26 +71,6 @@ namespace UnityEngine.UI
         {
             get { return GetComponent<Image>(); }
         }
-
-        /// <summary>
-        /// As Unity's: interactable, and no CanvasGroup up the parents has interactable off.
-        /// </summary>
-        public bool IsInteractable()
-        {
-            if (!interactable)
-            {
-                return false;
-            }
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                CanvasGroup group = t.GetComponent<CanvasGroup>();
-                if (group != null && !group.interactable)
-                {
-                    return false;
-                }
-            }
-            return true;
-        }
     }
 
     public class Button : Selectable

@@ -247,8 +247,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; internal set; }
 
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-
         internal static void Reset()
         {
             time = deltaTime = unscaledTime = unscaledDeltaTime = 0;
@@ -285,7 +283,6 @@ namespace UnityEngine
             keys.Add(key);
         }
 
-        public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
@@ -395,11 +392,6 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Console.WriteLine("log: " + message);
-        }
-
-        public static void LogWarning(object message)
-        {
-            Console.WriteLine("log: warning: " + message);
         }
 
         public static void LogError(object message)

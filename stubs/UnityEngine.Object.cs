@@ -49,11 +49,6 @@ namespace UnityEngine
             return name + " (" + GetType().FullName + ")";
         }
 
-        public int GetInstanceID()
-        {
-            return base.GetHashCode();
-        }
-
         public static void Destroy(Object obj)
         {
             Destroy(obj, 0);
@@ -116,7 +111,6 @@ namespace UnityEngine
         Transform transformField;
 
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
 
         public GameObject() : this("New Game Object")
         {
@@ -124,11 +118,6 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, Prefabs.building, false)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
         }
 
         internal GameObject(string name, bool asset, bool rect)
@@ -156,11 +145,6 @@ namespace UnityEngine
             self = value;
             if (!was && activeInHierarchy) Engine.Awaken(this);
             if (was && !activeInHierarchy) Engine.Deactivated();
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
         }
 
         public T AddComponent<T>() where T : Component
@@ -217,34 +201,11 @@ namespace UnityEngine
             return components.Where(c => !c.destroyed).OfType<T>().ToArray();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            return GetComponentsInChildren<T>().FirstOrDefault();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            if (!includeInactive && !activeInHierarchy) return new T[0];
-            var list = new List<T>(GetComponents<T>());
-            foreach (Transform child in transformField.children)
-                list.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
-            return list.ToArray();
-        }
-
         public static GameObject FindGameObjectWithTag(string tag)
         {
             return Engine.Live().FirstOrDefault(g => g.tag == tag);
         }
 
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.Live().Where(g => g.tag == tag).ToArray();
-        }
-
-        public static GameObject Find(string name)
-        {
-            return Engine.Live().FirstOrDefault(g => g.name == name);
-        }
     }
 
     public class Component : Object
@@ -272,16 +233,6 @@ namespace UnityEngine
         public T[] GetComponents<T>()
         {
             return gameObject.GetComponents<T>();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return gameObject.GetComponentInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            return gameObject.GetComponentsInChildren<T>(includeInactive);
         }
     }
 
@@ -335,16 +286,6 @@ namespace UnityEngine
         {
             Engine.invokes.Add(new Engine.Call { owner = this, method = methodName, time = Time.time + time });
         }
-
-        public void CancelInvoke()
-        {
-            Engine.invokes.RemoveAll(i => i.owner == this);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -368,12 +309,5 @@ namespace UnityEngine
         public UnityException(string message) : base(message)
         {
         }
-    }
-
-    /// A component that reads its own prefab JSON: the prefab loader calls Load with the
-    /// component's object instead of setting its fields.
-    public interface IPrefabData
-    {
-        void Load(Newtonsoft.Json.Linq.JObject data);
     }
 }

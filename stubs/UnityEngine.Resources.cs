@@ -115,11 +115,6 @@ namespace UnityEngine
 
         static void Fill(Component c, JObject values, GameObject root)
         {
-            if (c is IPrefabData)
-            {
-                ((IPrefabData)c).Load(values);
-                return;
-            }
             foreach (JProperty p in values.Properties())
             {
                 FieldInfo f = Serial.Fields(c.GetType()).FirstOrDefault(x => x.Name == p.Name);
@@ -137,15 +132,19 @@ namespace UnityEngine
             if (typeof(Object).IsAssignableFrom(type) && token.Type == JTokenType.String) return Reference((string)token, type, root);
             Type element = Serial.Element(type);
             if (element != null && typeof(Object).IsAssignableFrom(element) && token is JArray)
-            {
-                var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
-                foreach (JToken t in token) list.Add(Convert(t, element, root));
-                if (!type.IsArray) return list;
-                Array array = Array.CreateInstance(element, list.Count);
-                list.CopyTo(array, 0);
-                return array;
-            }
+                return Collection(type, element, token, t => Convert((JToken)t, element, root));
             return token.ToObject(type);
+        }
+
+        // A List or array of the element type, of the items each turned by convert.
+        static object Collection(Type type, Type element, IEnumerable items, Func<object, object> convert)
+        {
+            var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
+            foreach (object x in items) list.Add(convert(x));
+            if (!type.IsArray) return list;
+            Array array = Array.CreateInstance(element, list.Count);
+            list.CopyTo(array, 0);
+            return array;
         }
 
         // "Prefab/…" names another prefab; other strings are paths inside this one ("" = its root).
@@ -181,7 +180,6 @@ namespace UnityEngine
         {
             var g = new GameObject(source.name, false, source.transform is RectTransform);
             g.tag = source.tag;
-            g.layer = source.layer;
             g.self = source.self;
             map[source] = g;
             map[source.transform] = g.transform;
@@ -225,15 +223,7 @@ namespace UnityEngine
                 return map.TryGetValue((Object)v, out o) ? o : v;
             }
             Type element = Serial.Element(type);
-            if (element != null)
-            {
-                var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
-                foreach (object x in (IEnumerable)v) list.Add(CopyValue(x, element, map));
-                if (!type.IsArray) return list;
-                Array array = Array.CreateInstance(element, list.Count);
-                list.CopyTo(array, 0);
-                return array;
-            }
+            if (element != null) return Collection(type, element, (IEnumerable)v, x => CopyValue(x, element, map));
             if (type.IsValueType || type == typeof(string)) return v;
             object copy = Serial.Create(type);
             CopyMembers(v, copy, map);

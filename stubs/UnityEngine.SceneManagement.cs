@@ -27,11 +27,6 @@ namespace UnityEngine.SceneManagement
             LoadSceneAsync(sceneName);
         }
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
-        {
-            LoadSceneAsync(sceneName);
-        }
-
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
             return Engine.pending = new AsyncOperation { scene = sceneName };
