@@ -6,30 +6,15 @@ using Xunit;
 
 public class InGameTests
 {
-    static readonly List<Card> placed = new List<Card>();
-
     // A game of the mode with its rules pages already seen.
     static string Game(string mode, params string[] prefs)
     {
         return Play.NewGame(mode, prefs.Append("Tutorial" + mode + " 0").ToArray());
     }
 
-    static Card Get(string name)
-    {
-        Card card = Play.Deck.deck.First(c => c.name == name && !placed.Contains(c));
-        placed.Add(card);
-        return card;
-    }
-
-    static IEnumerable<Pile> Piles()
-    {
-        Deck d = Play.Deck;
-        return new[] { d.draw, d.discard }.Concat(d.columnsAz).Concat(d.columnsBoard).Concat(d.columnsAuxiliary).Where(p => p != null);
-    }
-
     static List<Card> PileOf(Card card)
     {
-        return Piles().First(p => p.cards.Contains(card)).cards;
+        return Play.Piles().First(p => p.cards.Contains(card)).cards;
     }
 
     // Swaps two cards' places; each place keeps whether it lies face up.
@@ -47,15 +32,7 @@ public class InGameTests
     // Lays the named cards face up at the end of the board column, the last one on top.
     static Card Top(int column, params string[] names)
     {
-        List<Card> cards = Play.Deck.columnsBoard[column].cards;
-        Card card = null;
-        for (int i = 0; i < names.Length; i++)
-        {
-            card = Get(names[i]);
-            Swap(card, cards[cards.Count - names.Length + i]);
-            card.isFaceUp = true;
-        }
-        return card;
+        return Play.Lay(Play.Deck.columnsBoard[column].cards, names).Last();
     }
 
     static void Tops(params string[] names)
@@ -72,11 +49,11 @@ public class InGameTests
     {
         foreach (string name in names)
         {
-            Card card = Get(name);
+            Card card = Play.Card(name);
             List<Card> from = Play.Deck.draw == null ? PileOf(card) : Play.Deck.draw.cards;
             if (!from.Contains(card))
             {
-                Swap(card, from.First(c => !placed.Contains(c)));
+                Swap(card, from.First(c => !Play.laid.Contains(c)));
             }
             from.Remove(card);
             pile.cards.Add(card);
@@ -122,11 +99,6 @@ public class InGameTests
     static string[] Hints()
     {
         return Play.Main.trackController.FindTrack().Select(h => h.fromCard.name + ">" + (h.toCard == null ? h.toType.ToString() : h.toCard.name) + " " + h.value).ToArray();
-    }
-
-    static string State()
-    {
-        return string.Join("|", Piles().Select(p => string.Join(",", p.cards.Select(c => c.name + c.isFaceUp))));
     }
 
     [Fact]
@@ -253,20 +225,20 @@ public class InGameTests
         Isolated.Run(() =>
         {
             Assert.Contains("Undo (0.00, 0.00) button(disabled)", Game("Klondike"));
-            string start = State();
+            string start = Play.State();
             Put(Play.Deck.columnsAz[0], "Spade Ace");
             Card ace = Top(1, "Heart Ace"), under = Play.Deck.columnsBoard[1].cards[0];
             Refresh();
-            string arranged = State();
+            string arranged = Play.State();
             Tap(ace);
             Assert.True(under.isFaceUp);
             string screen = Play.Run("press Undo", "show");
-            Assert.Equal(arranged, State());
+            Assert.Equal(arranged, Play.State());
             Assert.EndsWith("Style_1/naipe", Line(screen, under.name + "/Face"));
             Assert.Contains("Undo (0.00, 0.00) button\n", screen);
             Assert.Contains("text=\"Moves: 03\"", screen);
             screen = Play.Run("press Undo", "show");
-            Assert.Equal(start, State());
+            Assert.Equal(start, Play.State());
             Assert.Contains("Undo (0.00, 0.00) button(disabled)", screen);
             Assert.Contains("text=\"Moves: 04\"", screen);
         });
@@ -348,8 +320,8 @@ public class InGameTests
             Card nine = Top(0, "Heart Nine"), other = Top(1, "Spade Nine");
             List<Card> draw = Play.Deck.draw.cards;
             // The stock deals its last card to the first column, the one before to the second.
-            Swap(Get("Heart Eight"), draw[draw.Count - 1]);
-            Swap(Get("Heart Eight"), draw[draw.Count - 2]);
+            Swap(Play.Card("Heart Eight"), draw[draw.Count - 1]);
+            Swap(Play.Card("Heart Eight"), draw[draw.Count - 2]);
             Tap(draw.Last());
             Assert.Equal(Color.white, Play.View(nine).transform.Find("Face").GetComponent<SpriteRenderer>().color);
             Assert.NotEqual(Color.white, Play.View(other).transform.Find("Face").GetComponent<SpriteRenderer>().color);

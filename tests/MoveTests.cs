@@ -7,35 +7,6 @@ using PileType = TypePile.PileType;
 
 public class MoveTests
 {
-    static List<Card> laid = new List<Card>();
-
-    static IEnumerable<Pile> Piles()
-    {
-        Deck deck = Play.Deck;
-        return new[] { deck.draw, deck.discard }.Concat(deck.columnsAz).Concat(deck.columnsBoard).Concat(deck.columnsAuxiliary).Where(p => p != null);
-    }
-
-    /// <summary>
-    /// Lays cards of these names, face up and in this order, at the end of the pile, each swapped
-    /// with the card there, which takes its place and whether that lies face up.
-    /// </summary>
-    static Card[] Lay(List<Card> pile, params string[] names)
-    {
-        for (int i = 0; i < names.Length; i++)
-        {
-            Card card = Play.Deck.deck.First(c => c.name == names[i] && !laid.Contains(c));
-            List<Card> from = Piles().First(p => p.cards.Contains(card)).cards;
-            int at = from.IndexOf(card), to = pile.Count - names.Length + i;
-            bool up = card.isFaceUp;
-            from[at] = pile[to];
-            from[at].isFaceUp = up;
-            pile[to] = card;
-            card.isFaceUp = true;
-            laid.Add(card);
-        }
-        return laid.Skip(laid.Count - names.Length).ToArray();
-    }
-
     /// <summary>
     /// Moves the pile's cards to the end of another, face down.
     /// </summary>
@@ -100,17 +71,12 @@ public class MoveTests
         Assert.True(!stacked || Mathf.Abs(spot.y - at.y) < 0.01f);
     }
 
-    static string State()
-    {
-        return string.Join("|", Piles().Select(p => string.Join(",", p.cards.Select(c => c.name + c.isFaceUp))));
-    }
-
     /// <summary>
     /// The screen without the running clock, and the deck.
     /// </summary>
     static string Still(string screen)
     {
-        return string.Join("\n", screen.Split('\n').Where(l => !l.StartsWith("Scoreboard(Clone)/Panel/Time"))) + State();
+        return string.Join("\n", screen.Split('\n').Where(l => !l.StartsWith("Scoreboard(Clone)/Panel/Time"))) + Play.State();
     }
 
     /// <summary>
@@ -118,9 +84,9 @@ public class MoveTests
     /// </summary>
     static void Refused(Card card, object to)
     {
-        string state = State();
+        string state = Play.State();
         Assert.False(Play.Mode.IntentContentChange(card, to));
-        Assert.Equal(state, State());
+        Assert.Equal(state, Play.State());
     }
 
     [Fact]
@@ -131,11 +97,11 @@ public class MoveTests
             Play.NewGame("Klondike", "TutorialKlondike 0");
             Deck deck = Play.Deck;
             List<Pile> board = deck.columnsBoard;
-            Card ace = Lay(board[1].cards, "Spade Ace")[0];
-            Card two = Lay(board[2].cards, "Spade Two")[0];
-            Card spade = Lay(board[3].cards, "Spade Ten")[0], ten = Lay(board[4].cards, "Clubs Ten")[0];
-            Card[] kings = Lay(board[5].cards, "Heart King", "Clubs Queen");
-            Card[] run = Lay(board[6].cards, "Heart Nine", "Spade Eight");
+            Card ace = Play.Lay(board[1].cards, "Spade Ace")[0];
+            Card two = Play.Lay(board[2].cards, "Spade Two")[0];
+            Card spade = Play.Lay(board[3].cards, "Spade Ten")[0], ten = Play.Lay(board[4].cards, "Clubs Ten")[0];
+            Card[] kings = Play.Lay(board[5].cards, "Heart King", "Clubs Queen");
+            Card[] run = Play.Lay(board[6].cards, "Heart Nine", "Spade Eight");
             Card under = board[6].cards[4];
             Empty(board[0].cards, deck.draw.cards);
             string line = Line(Arranged(), under);
@@ -177,13 +143,13 @@ public class MoveTests
             List<Pile> board = deck.columnsBoard;
             Play.Run("tap " + Play.At(PileType.Draw), "tap " + Play.At(PileType.Draw));
             List<Card> waste = deck.discard.cards;
-            Card eight = Lay(waste, "Heart Eight")[0];
-            Card ace = Lay(board[1].cards, "Heart Ace")[0];
-            Card nine = Lay(board[2].cards, "Diamond Nine")[0];
-            Card two = Lay(board[3].cards, "Heart Two", "Spade Queen")[0];
-            Card diamond = Lay(board[4].cards, "Diamond Two")[0];
-            Card three = Lay(board[5].cards, "Heart Three")[0];
-            Card[] kings = Lay(board[6].cards, "Diamond King", "Clubs Nine", "Spade Ten");
+            Card eight = Play.Lay(waste, "Heart Eight")[0];
+            Card ace = Play.Lay(board[1].cards, "Heart Ace")[0];
+            Card nine = Play.Lay(board[2].cards, "Diamond Nine")[0];
+            Card two = Play.Lay(board[3].cards, "Heart Two", "Spade Queen")[0];
+            Card diamond = Play.Lay(board[4].cards, "Diamond Two")[0];
+            Card three = Play.Lay(board[5].cards, "Heart Three")[0];
+            Card[] kings = Play.Lay(board[6].cards, "Diamond King", "Clubs Nine", "Spade Ten");
             kings[0].isFaceUp = false;
             Empty(board[0].cards, deck.draw.cards);
             string before = Still(Arranged());
@@ -254,12 +220,12 @@ public class MoveTests
             Deck deck = Play.Deck;
             List<Pile> board = deck.columnsBoard;
             Play.Run("tap " + Play.At(PileType.Draw));
-            Card two = Lay(deck.discard.cards, "Heart Two")[0];
-            Card king = Lay(board[0].cards, "Clubs King")[0];
-            Card ace = Lay(board[1].cards, "Clubs Jack", "Heart Ace")[1];
-            Card six = Lay(board[2].cards, "Diamond Six")[0];
-            Lay(board[3].cards, "Clubs Three");
-            Card five = Lay(board[4].cards, "Spade Five")[0];
+            Card two = Play.Lay(deck.discard.cards, "Heart Two")[0];
+            Card king = Play.Lay(board[0].cards, "Clubs King")[0];
+            Card ace = Play.Lay(board[1].cards, "Clubs Jack", "Heart Ace")[1];
+            Card six = Play.Lay(board[2].cards, "Diamond Six")[0];
+            Play.Lay(board[3].cards, "Clubs Three");
+            Card five = Play.Lay(board[4].cards, "Spade Five")[0];
             string before = Still(Arranged());
 
             // A King with no empty column has no move.
@@ -283,8 +249,8 @@ public class MoveTests
         {
             Play.NewGame("FreeCell", "TutorialFreeCell 0");
             List<Pile> board = Play.Deck.columnsBoard, cells = Play.Deck.columnsAuxiliary;
-            Card[] cards = Lay(board[0].cards, "Spade Eight", "Heart Seven");
-            Card king = Lay(board[1].cards, "Clubs King")[0];
+            Card[] cards = Play.Lay(board[0].cards, "Spade Eight", "Heart Seven");
+            Card king = Play.Lay(board[1].cards, "Clubs King")[0];
             Arranged();
 
             string screen = Drag(cards[1], Play.At(PileType.Auxiliary, 1));
@@ -312,13 +278,13 @@ public class MoveTests
             for (int i = 0; i < 4; i++)
             {
                 Card ace = deck.deck.First(c => c.value == EnumCard.Value.Ace && !deck.columnsAuxiliary.Any(p => p.cards.Contains(c)));
-                Piles().First(p => p.cards.Remove(ace));
+                Play.Piles().First(p => p.cards.Remove(ace));
                 deck.columnsAuxiliary[i].cards.Add(ace);
             }
             board[6].cards.AddRange(board[7].cards);
             board[7].cards.Clear();
-            Card[] run = Lay(board[0].cards, "Diamond Nine", "Clubs Eight", "Heart Seven");
-            Card ten = Lay(board[1].cards, "Spade Ten")[0];
+            Card[] run = Play.Lay(board[0].cards, "Diamond Nine", "Clubs Eight", "Heart Seven");
+            Card ten = Play.Lay(board[1].cards, "Spade Ten")[0];
             string before = Still(Arranged());
 
             // No free cell and one empty column move two cards, not three.
@@ -340,9 +306,9 @@ public class MoveTests
         {
             Play.NewGame("FreeCell", "TutorialFreeCell 0");
             List<Pile> board = Play.Deck.columnsBoard;
-            Card[] mixed = Lay(board[2].cards, "Clubs Six", "Spade Five");
-            Card ace = Lay(board[3].cards, "Spade Ace")[0];
-            Card two = Lay(board[4].cards, "Clubs Two")[0];
+            Card[] mixed = Play.Lay(board[2].cards, "Clubs Six", "Spade Five");
+            Card ace = Play.Lay(board[3].cards, "Spade Ace")[0];
+            Card two = Play.Lay(board[4].cards, "Clubs Two")[0];
             Mode mode = Play.Mode;
             System.Func<int, SpotCard> cell = i => new SpotCard(PileType.Auxiliary, i);
             Assert.True(mode.IntentContentChange(board[7].cards.Last(), cell(0)));
@@ -368,8 +334,8 @@ public class MoveTests
             Play.NewGame("Spider", "TutorialSpider 0");
             List<Pile> board = Play.Deck.columnsBoard;
             EnumCard.Suit suit = board[0].cards[0].suit, other = Play.Deck.deck.First(c => c.suit != suit).suit;
-            Card[] run = Lay(board[0].cards, suit + " Six", suit + " Five");
-            Card seven = Lay(board[1].cards, other + " Seven")[0];
+            Card[] run = Play.Lay(board[0].cards, suit + " Six", suit + " Five");
+            Card seven = Play.Lay(board[1].cards, other + " Seven")[0];
             Card under = board[0].cards[3];
             Arranged();
 
@@ -405,8 +371,8 @@ public class MoveTests
             column.AddRange(deck.draw.cards.Take(8));
             deck.draw.cards.RemoveRange(0, 8);
             EnumCard.Suit suit = column[0].suit;
-            Card[] cards = Lay(column, Enumerable.Range(2, 12).Reverse().Select(v => suit + " " + (EnumCard.Value)v).ToArray());
-            Card ace = Lay(deck.columnsBoard[1].cards, suit + " Ace")[0];
+            Card[] cards = Play.Lay(column, Enumerable.Range(2, 12).Reverse().Select(v => suit + " " + (EnumCard.Value)v).ToArray());
+            Card ace = Play.Lay(deck.columnsBoard[1].cards, suit + " Ace")[0];
             Arranged();
 
             string screen = Drag(ace, Play.At(cards[11]));
@@ -426,9 +392,9 @@ public class MoveTests
             Play.NewGame("Spider", "TutorialSpider 0");
             List<Pile> board = Play.Deck.columnsBoard;
             EnumCard.Suit suit = board[0].cards[0].suit, other = Play.Deck.deck.First(c => c.suit != suit).suit;
-            Card[] mixed = Lay(board[0].cards, suit + " Six", other + " Five");
-            Card eight = Lay(board[1].cards, suit + " Eight")[0];
-            Card five = Lay(board[2].cards, suit + " Five")[0];
+            Card[] mixed = Play.Lay(board[0].cards, suit + " Six", other + " Five");
+            Card eight = Play.Lay(board[1].cards, suit + " Eight")[0];
+            Card five = Play.Lay(board[2].cards, suit + " Five")[0];
             Mode mode = Play.Mode;
 
             // Only a face-up run of one suit is taken.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -75,6 +76,59 @@ public static class Play
     public static Deck Deck
     {
         get { return Mode.deck; }
+    }
+
+    /// <summary>
+    /// The cards a test has laid where it wants them.
+    /// </summary>
+    public static readonly List<Card> laid = new List<Card>();
+
+    /// <summary>
+    /// Every pile of the deck: stock, waste, foundations, board columns, free cells.
+    /// </summary>
+    public static IEnumerable<Pile> Piles()
+    {
+        Deck deck = Deck;
+        return new[] { deck.draw, deck.discard }.Concat(deck.columnsAz).Concat(deck.columnsBoard).Concat(deck.columnsAuxiliary).Where(p => p != null);
+    }
+
+    /// <summary>
+    /// The deck's piles, each card by name and face.
+    /// </summary>
+    public static string State()
+    {
+        return string.Join("|", Piles().Select(p => string.Join(",", p.cards.Select(c => c.name + c.isFaceUp))));
+    }
+
+    /// <summary>
+    /// The first card of that name not yet laid; it counts as laid from now on.
+    /// </summary>
+    public static Card Card(string name)
+    {
+        Card card = Deck.deck.First(c => c.name == name && !laid.Contains(c));
+        laid.Add(card);
+        return card;
+    }
+
+    /// <summary>
+    /// Lays cards of these names, face up and in this order, at the end of the pile, each swapped
+    /// with the card there, which takes its place and whether that lies face up.
+    /// </summary>
+    public static Card[] Lay(List<Card> pile, params string[] names)
+    {
+        Card[] cards = new Card[names.Length];
+        for (int i = 0; i < names.Length; i++)
+        {
+            Card card = cards[i] = Card(names[i]);
+            List<Card> from = Piles().First(p => p.cards.Contains(card)).cards;
+            int at = from.IndexOf(card), to = pile.Count - names.Length + i;
+            bool up = card.isFaceUp;
+            from[at] = pile[to];
+            from[at].isFaceUp = up;
+            pile[to] = card;
+            card.isFaceUp = true;
+        }
+        return cards;
     }
 
     public static CardView View(Card card)

@@ -126,9 +126,9 @@ public class ServiceTests
         Isolated.Run(() =>
         {
             Play.NewGame("Klondike");
-            Card three = Top(0, EnumCard.Suit.Clubs, EnumCard.Value.Three);
-            Card two = Top(1, EnumCard.Suit.Heart, EnumCard.Value.Two);
-            Card ace = Top(2, EnumCard.Suit.Diamond, EnumCard.Value.Ace);
+            Card three = Play.Lay(Play.Deck.columnsBoard[0].cards, "Clubs Three")[0];
+            Card two = Play.Lay(Play.Deck.columnsBoard[1].cards, "Heart Two")[0];
+            Card ace = Play.Lay(Play.Deck.columnsBoard[2].cards, "Diamond Ace")[0];
             Play.Main.boardController.UpdateView(true);
             Play.Run("tap " + Play.At(two), "tap " + Play.At(ace), "tap " + Play.At(TypePile.PileType.Draw));
             Assert.Equal(three, Play.Deck.columnsBoard[0].cards[Play.Deck.columnsBoard[0].cards.Count - 2]);
@@ -185,22 +185,5 @@ public class ServiceTests
     private static string Cloud()
     {
         return File.ReadAllText(Path.Combine(Application.persistentDataPath, "cloud", "JSON_DATA_STORE"));
-    }
-
-    /// <summary>
-    /// Puts that card face up on top of the board column, swapping it with the card there.
-    /// </summary>
-    private static Card Top(int column, EnumCard.Suit suit, EnumCard.Value value)
-    {
-        Deck deck = Play.Deck;
-        Card card = deck.deck.First(c => c.suit == suit && c.value == value);
-        List<Card> from = deck.columnsBoard.Append(deck.draw).First(p => p.cards.Contains(card)).cards;
-        List<Card> to = deck.columnsBoard[column].cards;
-        Card top = to[to.Count - 1];
-        from[from.IndexOf(card)] = top;
-        to[to.Count - 1] = card;
-        top.isFaceUp = card.isFaceUp;
-        card.isFaceUp = true;
-        return card;
     }
 }
