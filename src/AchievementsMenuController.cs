@@ -79,11 +79,11 @@ public class AchievementsMenuController : ViewMenuBarModal {
         }
 		else{
 
-			// With no records, the placeholder text goes under the panel root, not the list
-			// cleared above, so it is not removed by the next Clear.
+			// With no records, the placeholder text goes in the list cleared above, so the next
+			// Clear removes it.
 			GameObject text = ViewController.GetPrefab("Prefab/UI/UIText");
 			text.GetComponent<Text>().text = "Aún no existen logros";
-			text.transform.SetParent(achievements.transform);
+			text.transform.SetParent(parentRecords);
 			text.transform.localScale = Vector3.one;
 		}
     }

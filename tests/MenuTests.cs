@@ -125,7 +125,10 @@ public class MenuTests
         Isolated.Run(() =>
         {
             Play.ToMain();
-            Assert.Contains("Records(Clone)/UIText(Clone) (0.00, 0.00) text=\"Aún no existen logros\"", Play.Run("press Records", "show"));
+            Assert.Contains("Records(Clone)/List/UIText(Clone) (0.00, 0.00) text=\"Aún no existen logros\"", Play.Run("press Records", "show"));
+            // Each tab press fills the list again: the placeholder still shows once.
+            string screen = Play.Run("press Best Games", "press Last Games", "show");
+            Assert.Single(screen.Split('\n'), line => line.Contains("Aún no existen logros"));
         });
         Isolated.Run(() =>
         {
