@@ -34,6 +34,7 @@ public class TrackController : RootChild {
         if (GlobalSettings.hintsGame) {
             foreach (KeyValuePair<Card, GameObject> c in cards) {
                 c.Value.GetComponent<CardView>().ClickUp += PlayTrack;
+                c.Value.GetComponent<CardView>().MoveAutomatic += PlayTrack;
                 c.Value.GetComponent<CardView>().ClickDown += StopTrack;
             }
             StartCoroutine(TimerHint());

@@ -127,10 +127,14 @@ public class InGameTests
         {
             Game("Klondike");
             Top(0, "Heart Ace");
+            Card king = Top(1, "Spade King");
             Refresh();
             // A press shows a hint and starts the idle count again.
             Assert.Equal("", Track(Play.Run("press Hint", "wait 10", "show")));
             Assert.Contains("Heart/1", Track(Play.Run("wait 2", "show")));
+            // A tap on a card that stays put does not stop the idle hint.
+            Tap(king);
+            Assert.Contains("Heart/1", Track(Play.Run("wait 13", "show")));
         });
         Isolated.Run(() =>
         {
