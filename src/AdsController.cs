@@ -1,15 +1,17 @@
-// Stand-in for the ad service's AdsController: plain stand-in that logs the banner shown and
-// removed.
+// The game's ad banner. The ad network is not here: a plain stand-in whose banner is a log line.
 using UnityEngine;
 
 public class AdsController
 {
     /// <summary>
-    /// Shows the banner.
+    /// Shows the banner, unless no-ads has been bought.
     /// </summary>
     public AdsController()
     {
-        Debug.Log("Ads: banner shown");
+        if (ManagerStore.dataStore.isAds)
+        {
+            Debug.Log("Ads: banner shown");
+        }
     }
 
     /// <summary>

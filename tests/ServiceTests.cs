@@ -117,6 +117,9 @@ public class ServiceTests
                 Assert.Equal(100, data.coins);
                 Assert.False(data.isAds);
             }
+            // A game started after the no-ads purchase shows no banner.
+            Assert.StartsWith("scene Game", Play.Run("press Klondike", "wait 3", "show"));
+            Assert.DoesNotContain("Ads: banner shown", Play.Log);
         });
     }
 
