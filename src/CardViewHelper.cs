@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class CardViewHelper
@@ -33,14 +34,14 @@ public static class CardViewHelper
     }
 
     /// <summary>
-    /// Enumerating a Stack goes from top to bottom, and pushing in that order reverses it, so the
-    /// old top card ends up at the bottom of the result.
+    /// Enumerating a Stack goes from top to bottom, so the views are pushed from the bottom card
+    /// up, and each view lies where its card lies.
     /// </summary>
     public static Stack<GameObject> CreateDeckView(Stack<Card> deck, StyleDeck.StyleCard style = StyleDeck.StyleCard.Classic01)
     {
 		Stack<GameObject> cards = new Stack<GameObject> (deck.Count);
 
-		foreach (Card card in deck) {
+		foreach (Card card in deck.Reverse()) {
 			cards.Push (CreateCardView (card, style));
 		}
 		

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Dates are kept as strings because Unity's serializer does not handle DateTime.
@@ -39,23 +40,23 @@ public class DataStore{
 
     public DateTime date
     {
-        // An unset or empty value reads as DateTime.MinValue. Writing and reading use the current
-        // culture, so the text must be read back under the same culture.
-        get { return _date == null || _date.Equals(string.Empty) ? new DateTime() : DateTime.Parse(_date);  }
-        set { _date = value.ToString(); }
+        // An unset or empty value reads as DateTime.MinValue. Writing and reading use the invariant
+        // culture, so the text reads back the same under any device culture.
+        get { return _date == null || _date.Equals(string.Empty) ? new DateTime() : DateTime.Parse(_date, CultureInfo.InvariantCulture);  }
+        set { _date = value.ToString(CultureInfo.InvariantCulture); }
     }
 
     public DateTime lastSimpleReward
     {
         // An unset value reads as 6 hours past DateTime.MinValue instead of MinValue itself.
-        get { return _lastSimpleReward == null || _lastSimpleReward.Equals(string.Empty) ? new DateTime().AddHours(6) : DateTime.Parse(_lastSimpleReward); }
-        set { _lastSimpleReward = value.ToString(); }
+        get { return _lastSimpleReward == null || _lastSimpleReward.Equals(string.Empty) ? new DateTime().AddHours(6) : DateTime.Parse(_lastSimpleReward, CultureInfo.InvariantCulture); }
+        set { _lastSimpleReward = value.ToString(CultureInfo.InvariantCulture); }
     }
 
     public DateTime lastPremiumReward
     {
-        get { return _lastPremiumReward == null || _lastPremiumReward.Equals(string.Empty) ? new DateTime() : DateTime.Parse(_lastPremiumReward); }
-        set { _lastPremiumReward = value.ToString(); }
+        get { return _lastPremiumReward == null || _lastPremiumReward.Equals(string.Empty) ? new DateTime() : DateTime.Parse(_lastPremiumReward, CultureInfo.InvariantCulture); }
+        set { _lastPremiumReward = value.ToString(CultureInfo.InvariantCulture); }
     }
 
     public DictionaryCustom<TypePile.ModeType,GamePlayRecord> lastGameRecord
@@ -110,7 +111,7 @@ public class GamePlayRecord
     public DateTime date
     {
         // Same empty-string rule as DataStore.date.
-        get { return _date == null || _date.Equals(string.Empty) ? new DateTime() : DateTime.Parse(_date); }
-        set { _date = value.ToString(); }
+        get { return _date == null || _date.Equals(string.Empty) ? new DateTime() : DateTime.Parse(_date, CultureInfo.InvariantCulture); }
+        set { _date = value.ToString(CultureInfo.InvariantCulture); }
     }
 }

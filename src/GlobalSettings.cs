@@ -123,9 +123,9 @@ public static class GlobalSettings
     {
         get 
         {
-            // Reading this property has a side effect: if any per-mode tutorial is still pending,
-            // the global flag is written to false.
-            if(tutorialFreeCell || tutorialKlondike || tutorialSpider)
+            // Only the first read, while a per-mode tutorial is pending, writes the global flag off,
+            // so a new install shows each mode's pages the first time only; a set value is kept.
+            if(!PlayerPrefs.HasKey("Tutorial") && (tutorialFreeCell || tutorialKlondike || tutorialSpider))
             {
                 tutorial = false;
             }

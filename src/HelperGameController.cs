@@ -85,8 +85,12 @@ public class HelperGameController {
     /// </summary>
     private IEnumerator Animation(bool status) {
 
-        // A toggle while a slide is still running is dropped, though the buttons have already been
-        // switched.
+        // A toggle while a slide is still running waits for that slide to end, so the panel ends
+        // where the buttons, already switched, say.
+        while (animationActive) {
+            yield return null;
+        }
+
         if (!animationActive) {
 
             animationActive = true;

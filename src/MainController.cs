@@ -116,8 +116,8 @@ public class MainController {
 			rateUsController.GenerateUI ();
 
 			// Tops coin prizes up to four per win, e.g. 1 prize coin taken gives 3 bonus coins;
-			// with 4 or more taken the bonus is zero or negative.
-			int bonusPrizeCoin = 4 - prizeCoinController.countCoins;
+			// with 4 or more taken the bonus is zero.
+			int bonusPrizeCoin = Mathf.Max(0, 4 - prizeCoinController.countCoins);
 			 
 			// The record, coins and won-games count are all written before the single save below.
 			ManagerStore.SaveGameRecord (new GamePlayRecord () { date = TimeManager.instance.getTime (), score = scoreboardController.points });

@@ -137,8 +137,18 @@ public abstract class RootChild
         pando.StopAllCoroutines();
     }
 
+    /// <summary>
+    /// Calls this RootChild's method of that name after time seconds of game time; the Pando's own
+    /// Invoke would look the name up on the Pando.
+    /// </summary>
     public void Invoke(string nameMethod, float time)
     {
-        pando.Invoke(nameMethod, time);
+        StartCoroutine(InvokeAfter());
+
+        System.Collections.IEnumerator InvokeAfter()
+        {
+            yield return new WaitForSeconds(time);
+            GetType().GetMethod(nameMethod, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).Invoke(this, null);
+        }
     }
 }

@@ -13,15 +13,18 @@ public class TimeManager : MonoBehaviour
     private static bool serverTimeObtained;
 
     /// <summary>
-    /// Keeps one instance across scene loads; a duplicate destroys its own GameObject but the rest
-    /// of this method still runs for it.
+    /// Keeps one instance across scene loads; a duplicate destroys its own GameObject and leaves the
+    /// start time and the server query to the first.
     /// </summary>
     private void Awake()
     {
         if (instance == null)
             instance = this;
         else if (instance != this)
+        {
             Destroy(gameObject);
+            return;
+        }
 
         DontDestroyOnLoad(gameObject);
 
@@ -85,7 +88,7 @@ public class TimeManager : MonoBehaviour
             {
                 var addresses = Dns.GetHostEntry("pool.ntp.org").AddressList;
                 var ipEndPoint = new IPEndPoint(addresses[0], 123);
-                var socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+                using var socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
                 socket.Connect(ipEndPoint);
                 socket.ReceiveTimeout = 3000;
                 socket.Send(ntpData);

@@ -351,8 +351,8 @@ solutions.FirstOrDefault(q => q.value > p.value && p.fromCard.suit == q.fromCard
     }
 
     /// <summary>
-    /// Klondike scoring: a move to Az gets 5000 added, a move from Discard is fixed at 50, and a
-    /// move to an empty Board column scores 0 when it moves the whole pile (fromIndex 0).
+    /// Klondike scoring: a move to Az gets 5000 added, any other move from Discard is fixed at 50,
+    /// and a move to an empty Board column scores 0 when it moves the whole pile (fromIndex 0).
     /// </summary>
     public void AddPointByMoveKlondike(List<HintSolution> solutions) {
         for (int i = 0; i < solutions.Count; i++) {
@@ -371,7 +371,7 @@ solutions.FirstOrDefault(q => q.value > p.value && p.fromCard.suit == q.fromCard
             } else if (solutions[i].fromType == TypePile.PileType.Board && solutions[i].toType == TypePile.PileType.Board && solutions[i].toCard == null) {
                 // A stack that forms no run still gets 100, so it is not filtered out as zero.
                 solutions[i].value = ((solutions[i].fromIndex == 0) ? 0 : (valueCopyListCard == 0 ? 100 : valueCopyListCard)); // FromBoard to Board with null card
-            } else if (solutions[i].fromType == TypePile.PileType.Discard) {
+            } else if (solutions[i].fromType == TypePile.PileType.Discard && solutions[i].toType != TypePile.PileType.Az) {
                 solutions[i].value = 50;
             } else if (solutions[i].toType == TypePile.PileType.Az) {
                 solutions[i].value += 5000;//Max Movement

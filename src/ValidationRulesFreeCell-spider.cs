@@ -23,14 +23,15 @@ public class ValidationRulesFreeCell : ValidationRules
                 // stack fitting the free-cell capacity.
                 var isFreeCell = ValidateAmount(deck, cardToList, cardTo);
                 // An empty column accepts any stack small enough to move through the free cells
-                // and empty columns.
-                if (ValidateFirstCard(underCardList) && isFreeCell.result)
+                // and the other empty columns: the target is no column to pass through, so half.
+                var fitsEmptyBoard = isFreeCell.result && cardToList.Count - cardToList.IndexOf(cardTo) <= isFreeCell.cantCards / 2;
+                if (ValidateFirstCard(underCardList) && fitsEmptyBoard)
                 {
                     return true;
                 }
 
                 //Add on empty Board
-                if (underCard == null && underCardList.Count == 0 && isFreeCell.result)
+                if (underCard == null && underCardList.Count == 0 && fitsEmptyBoard)
                 {
                     return true;
                 }

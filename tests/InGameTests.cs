@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class InGameTests
@@ -359,6 +360,11 @@ public class InGameTests
         {
             Assert.EndsWith("text=\"1 / 10\"", Line(Play.NewGame("FreeCell"), page));
         }, folder);
+        Isolated.Run(() =>
+        {
+            // The global flag, once set, shows the pages in a mode already seen.
+            Assert.EndsWith("text=\"1 / 9\"", Line(Play.NewGame("Klondike", "TutorialKlondike 0", "Tutorial 1"), page));
+        });
     }
 
     [Fact]
@@ -371,6 +377,13 @@ public class InGameTests
             Assert.Contains("- Right(Clone)/Helper/Panel/Hint (395.00, 0.00)", screen);
             Assert.DoesNotContain("Panel/Hide", screen);
             screen = Play.Run("press Show", "show");
+            Assert.Contains("- Right(Clone)/Helper/Panel/Hint (0.00, 0.00)", screen);
+            Assert.Contains("Panel/Hide (0.00, 0.00) button", screen);
+            // Show tapped while Hide still slides: the panel comes back once that slide ends.
+            Button hide = Object.FindObjectsOfType<Button>().First(b => b.name == "Hide");
+            hide.onClick.Invoke();
+            hide.transform.parent.Find("Show").GetComponent<Button>().onClick.Invoke();
+            screen = Play.Run("wait 1", "show");
             Assert.Contains("- Right(Clone)/Helper/Panel/Hint (0.00, 0.00)", screen);
             Assert.Contains("Panel/Hide (0.00, 0.00) button", screen);
         });

@@ -287,6 +287,9 @@ public class MoveTests
             Card ten = Play.Lay(board[1].cards, "Spade Ten")[0];
             string before = Still(Arranged());
 
+            // No free cell: the empty column itself takes one card, not two.
+            Assert.Equal(before, Still(Drag(run[1], Play.At(PileType.Board, 7))));
+
             // No free cell and one empty column move two cards, not three.
             Assert.Equal(before, Still(Drag(run[0], Play.At(ten))));
 

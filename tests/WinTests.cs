@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -273,6 +274,19 @@ public class WinTests
             Assert.Equal(1, MissionHelper.Resume(today).expired);
             Assert.Equal(MissionEnum.KlondikeMode_WinInLess150Moves, MissionHelper.ExpiredMissionChange(store.threeDayMissionRecord[0], today).code);
             Assert.Equal(0, MissionHelper.Resume(today).expired);
+            // A date saved under one device culture reads the same under another.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            DateTime saved = new DateTime(2026, 1, 13, 8, 30, 0);
+            store.threeDayMissionRecord[0].date = saved;
+            CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+            try
+            {
+                Assert.Equal(saved, store.threeDayMissionRecord[0].date);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
             store.indexTutorial = 10;
             Assert.Null(MissionHelper.ExpiredMissionChange(store.tutorialMissionRecord[0], today));
             Assert.Empty(store.tutorialMissionRecord);

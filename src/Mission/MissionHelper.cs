@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 using UnityEngine;
@@ -440,18 +441,18 @@ namespace Mission
         private string _date;
 
         /// <summary>
-        /// Stored as a culture-formatted string and parsed with the current culture, so a changed
-        /// device locale can fail to parse.
+        /// Stored as a string in the invariant culture and parsed in it, so a changed device locale
+        /// reads the same date.
         /// </summary>
         public DateTime date
         {
             get
             {
-                return _date == null || _date.Equals(string.Empty) ? default(DateTime) : DateTime.Parse(_date);
+                return _date == null || _date.Equals(string.Empty) ? default(DateTime) : DateTime.Parse(_date, CultureInfo.InvariantCulture);
             }
             set
             {
-                this._date = value.ToString();
+                this._date = value.ToString(CultureInfo.InvariantCulture);
             }
         }
 
@@ -492,11 +493,11 @@ namespace Mission
         {
             get
             {
-                return _dateWeekly == null || _dateWeekly.Equals(String.Empty) ? default(DateTime) : DateTime.Parse(_dateWeekly);
+                return _dateWeekly == null || _dateWeekly.Equals(String.Empty) ? default(DateTime) : DateTime.Parse(_dateWeekly, CultureInfo.InvariantCulture);
             }
             set
             {
-                this._dateWeekly = value.ToString();
+                this._dateWeekly = value.ToString(CultureInfo.InvariantCulture);
             }
         }
 
@@ -518,11 +519,11 @@ namespace Mission
         {
             get
             {
-                return _dateThreeDay == null || _dateThreeDay.Equals(String.Empty) ? default(DateTime) : DateTime.Parse(_dateThreeDay);
+                return _dateThreeDay == null || _dateThreeDay.Equals(String.Empty) ? default(DateTime) : DateTime.Parse(_dateThreeDay, CultureInfo.InvariantCulture);
             }
             set
             {
-                this._dateThreeDay = value.ToString();
+                this._dateThreeDay = value.ToString(CultureInfo.InvariantCulture);
             }
         }
 
@@ -544,11 +545,11 @@ namespace Mission
         {
             get
             {
-                return _dateTutorial == null || _dateTutorial.Equals(String.Empty) ? default(DateTime) : DateTime.Parse(_dateTutorial);
+                return _dateTutorial == null || _dateTutorial.Equals(String.Empty) ? default(DateTime) : DateTime.Parse(_dateTutorial, CultureInfo.InvariantCulture);
             }
             set
             {
-                this._dateTutorial = value.ToString();
+                this._dateTutorial = value.ToString(CultureInfo.InvariantCulture);
             }
         }
     }
