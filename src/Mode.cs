@@ -13,13 +13,10 @@ public abstract class Mode
     public int amountColumnsBoard;
     public int amountDeck;
 
-    /// <summary>
-    /// The tableau count goes to the Az columns and the foundation count to the Board columns.
-    /// </summary>
-    public Mode(int amountTableau, int amountFoundation, int amountDeck)
+    public Mode(int amountColumnsAz, int amountColumnsBoard, int amountDeck)
     {
-        amountColumnsAz = amountTableau;
-        amountColumnsBoard = amountFoundation;
+        this.amountColumnsAz = amountColumnsAz;
+        this.amountColumnsBoard = amountColumnsBoard;
         this.amountDeck = amountDeck;
     }
 

@@ -13,5 +13,5 @@ public class OrderExecute
     public Card card { get; set; }
     public TypePile.PileType type { get; set; }
 
-    public List<TypePile.PileType> OrderExecuteProperty { get; set; }
+    public List<TypePile.PileType> toTypes { get; set; }
 }

@@ -107,24 +107,24 @@ public class TrackController : RootChild {
             case TypePile.ModeType.Klondike:
                 return Execute(new List<OrderExecute>
                 {
-                new OrderExecute ( ){type = TypePile.PileType.Discard, OrderExecuteProperty = new List<TypePile.PileType>{TypePile.PileType.Az, TypePile.PileType.Board} },
-                new OrderExecute (){type = TypePile.PileType.Board, OrderExecuteProperty = new List<TypePile.PileType>{TypePile.PileType.Az, TypePile.PileType.Board} },
-                new OrderExecute (){type = TypePile.PileType.Az, OrderExecuteProperty = new List<TypePile.PileType>{ TypePile.PileType.Board} }
+                new OrderExecute ( ){type = TypePile.PileType.Discard, toTypes = new List<TypePile.PileType>{TypePile.PileType.Az, TypePile.PileType.Board} },
+                new OrderExecute (){type = TypePile.PileType.Board, toTypes = new List<TypePile.PileType>{TypePile.PileType.Az, TypePile.PileType.Board} },
+                new OrderExecute (){type = TypePile.PileType.Az, toTypes = new List<TypePile.PileType>{ TypePile.PileType.Board} }
                 }
                 , filterSolutions);
 
             case TypePile.ModeType.FreeCell:
                 return Execute(new List<OrderExecute>
                 {
-                new OrderExecute (){type = TypePile.PileType.Board, OrderExecuteProperty = new List<TypePile.PileType>{TypePile.PileType.Az, TypePile.PileType.Board, TypePile.PileType.Auxiliary} },
-                new OrderExecute (){type = TypePile.PileType.Auxiliary, OrderExecuteProperty = new List<TypePile.PileType>{ TypePile.PileType.Az, TypePile.PileType.Board} }
+                new OrderExecute (){type = TypePile.PileType.Board, toTypes = new List<TypePile.PileType>{TypePile.PileType.Az, TypePile.PileType.Board, TypePile.PileType.Auxiliary} },
+                new OrderExecute (){type = TypePile.PileType.Auxiliary, toTypes = new List<TypePile.PileType>{ TypePile.PileType.Az, TypePile.PileType.Board} }
                 }
                 , filterSolutions);
 
             case TypePile.ModeType.Spider:
                 return Execute(new List<OrderExecute>
                 {
-                new OrderExecute (){type = TypePile.PileType.Board, OrderExecuteProperty = new List<TypePile.PileType>{ TypePile.PileType.Board} }
+                new OrderExecute (){type = TypePile.PileType.Board, toTypes = new List<TypePile.PileType>{ TypePile.PileType.Board} }
                 }
                 , filterSolutions);
 
@@ -153,15 +153,15 @@ public class TrackController : RootChild {
                     continue;
                 }
             }
-            for (int j = 0; j < orderExecute[i].OrderExecuteProperty.Count; j++) {
+            for (int j = 0; j < orderExecute[i].toTypes.Count; j++) {
 
-                object ListObjectB = deckProperties[orderExecute[i].OrderExecuteProperty[j]];
+                object ListObjectB = deckProperties[orderExecute[i].toTypes[j]];
 
                 ListMovement.AddRange(this.FindSolution(
                     HintHelper.CastListPile(ListObjectA),
                     orderExecute[i].type,
                     HintHelper.CastListPile(ListObjectB),
-                    orderExecute[i].OrderExecuteProperty[j]));
+                    orderExecute[i].toTypes[j]));
 
 
 

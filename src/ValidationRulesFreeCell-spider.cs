@@ -21,10 +21,10 @@ public class ValidationRulesFreeCell : ValidationRules
             case TypePile.PileType.Board:
                 // Computed once up front because both shortcut returns below depend on the moved
                 // stack fitting the free-cell capacity.
-                var isFreeCell = ValidateAmount(deck, cardToList, cardTo);
+                var freecellAmount = ValidateAmount(deck, cardToList, cardTo);
                 // An empty column accepts any stack small enough to move through the free cells
                 // and the other empty columns: the target is no column to pass through, so half.
-                var fitsEmptyBoard = isFreeCell.result && cardToList.Count - cardToList.IndexOf(cardTo) <= isFreeCell.cantCards / 2;
+                var fitsEmptyBoard = freecellAmount.result && cardToList.Count - cardToList.IndexOf(cardTo) <= freecellAmount.cantCards / 2;
                 if (ValidateFirstCard(underCardList) && fitsEmptyBoard)
                 {
                     return true;
