@@ -16,16 +16,16 @@ public static class Collider2DExtension
         Transform gameObjectTransform = gameObject.transform;
         // World size is the collider size times the lossy scale, so size 1x1.5 at scale 2 gives
         // 2x3. Rotation is ignored because the box query uses angle 0.
-        Vector2 gameObjctSize = new Vector2(gameObjectCollider2D.size.x * gameObjectTransform.lossyScale.x, gameObjectCollider2D.size.y * gameObjectTransform.lossyScale.y);
+        Vector2 gameObjectSize = new Vector2(gameObjectCollider2D.size.x * gameObjectTransform.lossyScale.x, gameObjectCollider2D.size.y * gameObjectTransform.lossyScale.y);
 
         Collider2D[] collider2Ds = Physics2D.OverlapBoxAll(new Vector2(gameObjectTransform.position.x, gameObjectTransform.position.y),
-                                   gameObjctSize, 0);
+                                   gameObjectSize, 0);
 
-        float posX = gameObject.transform.position.x - gameObjctSize.x / 2;
-        float posY = gameObject.transform.position.y - gameObjctSize.y / 2;
+        float posX = gameObject.transform.position.x - gameObjectSize.x / 2;
+        float posY = gameObject.transform.position.y - gameObjectSize.y / 2;
 
-        Rect rect = new Rect(posX, posY, gameObjctSize.x, gameObjctSize.y);
-        float areaObjectMain = gameObjctSize.x * gameObjctSize.y;
+        Rect rect = new Rect(posX, posY, gameObjectSize.x, gameObjectSize.y);
+        float areaObjectMain = gameObjectSize.x * gameObjectSize.y;
 
         List<BoxCollisionPercentage> boxCollisionPercentages = new List<BoxCollisionPercentage>();
 
@@ -39,12 +39,12 @@ public static class Collider2DExtension
 
             Vector2 size = collider2Ds[i].gameObject.GetComponent<BoxCollider2D>().size;
             // The size variable is reused for the other box; the main area was already taken.
-            gameObjctSize = new Vector2(size.x * collider2Ds[i].transform.lossyScale.x, size.y * collider2Ds[i].transform.lossyScale.y);
+            gameObjectSize = new Vector2(size.x * collider2Ds[i].transform.lossyScale.x, size.y * collider2Ds[i].transform.lossyScale.y);
 
-            float iposX = collider2Ds[i].transform.position.x - gameObjctSize.x / 2;
-            float iposY = collider2Ds[i].transform.position.y - gameObjctSize.y / 2;
+            float iposX = collider2Ds[i].transform.position.x - gameObjectSize.x / 2;
+            float iposY = collider2Ds[i].transform.position.y - gameObjectSize.y / 2;
 
-            Rect rectAux = new Rect(iposX, iposY, gameObjctSize.x, gameObjctSize.y);
+            Rect rectAux = new Rect(iposX, iposY, gameObjectSize.x, gameObjectSize.y);
 
 
             // A 2x2 main box (area 4) overlapped over 1x2 gives 0.5. A zero-area main box divides

@@ -243,7 +243,7 @@ public static class DeckHelper
     /// Creates new piles but keeps the same Card objects, so changing a card in the clone changes
     /// it in the original. Draw and discard stay null in the clone when the source has none.
     /// </summary>
-    public static Deck CloneRefence(Deck deck)
+    public static Deck CloneReference(Deck deck)
     {
         Deck clone = new Deck();
 

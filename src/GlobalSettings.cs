@@ -9,13 +9,14 @@ public static class GlobalSettings
     /// Serializable wrapper, because JsonUtility cannot serialize a bare List at the top level.
     /// </summary>
     [Serializable]
-	private class UnseedCards
+	private class UnseenCards
 	{
+        // Named as the saved JSON has it.
         public List<string> unseedCards;
     
-		public UnseedCards(List<string> unseedCard)
+		public UnseenCards(List<string> unseenCards)
 		{
-			unseedCards = unseedCard;
+			unseedCards = unseenCards;
 		}
 	}
 
@@ -193,31 +194,31 @@ public static class GlobalSettings
     /// </summary>
     public static void AddUnseenCards(List<string> codes)
     {
-        List<string> newCodes = LoadUnseedCards();
+        List<string> newCodes = LoadUnseenCards();
         newCodes.AddRange(codes);
 
         newCodes = newCodes.Distinct().ToList();
 
-        PlayerPrefs.SetString("UnseenCards", JsonUtility.ToJson(new UnseedCards(newCodes)));
+        PlayerPrefs.SetString("UnseenCards", JsonUtility.ToJson(new UnseenCards(newCodes)));
     }
 
     public static void DeleteUnseenCards(List<string> codes)
     {
-        List<string> newCodes = LoadUnseedCards();
+        List<string> newCodes = LoadUnseenCards();
         // Codes that are not stored are ignored; an empty input leaves the list unchanged.
         newCodes.RemoveAll(p => codes.Contains(p));
 
-        PlayerPrefs.SetString("UnseenCards", JsonUtility.ToJson(new UnseedCards(newCodes)));
+        PlayerPrefs.SetString("UnseenCards", JsonUtility.ToJson(new UnseenCards(newCodes)));
     }
 
-    public static List<string> LoadUnseedCards()
+    public static List<string> LoadUnseenCards()
     {
         // Seeds an empty list on first use so the parse below always has JSON to read.
         if(!PlayerPrefs.HasKey("UnseenCards"))
         {
-            PlayerPrefs.SetString("UnseenCards", JsonUtility.ToJson(new UnseedCards(new List<string>())));
+            PlayerPrefs.SetString("UnseenCards", JsonUtility.ToJson(new UnseenCards(new List<string>())));
         }
-        return JsonUtility.FromJson<UnseedCards>(PlayerPrefs.GetString("UnseenCards")).unseedCards;
+        return JsonUtility.FromJson<UnseenCards>(PlayerPrefs.GetString("UnseenCards")).unseedCards;
     }
 
     public static bool tutorialKlondike

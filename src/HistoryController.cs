@@ -20,7 +20,7 @@ public class HistoryController {
         history = new List<Deck>();
         associatedCards = new List<List<AssociatedCard>>();
         indexHistory = 0;
-        history.Add(DeckHelper.CloneRefence(mode.deck));
+        history.Add(DeckHelper.CloneReference(mode.deck));
         associatedCards.Add(DeckHelper.CloneListCardAssociate(mode.deck.deck));
         GenerateVisualController(helperGameController);
 
@@ -86,7 +86,7 @@ public class HistoryController {
         // moves indexHistory onto the new entry.
         history = history.GetRange(0, indexHistory += 1);
         associatedCards = associatedCards.GetRange(0, indexHistory);
-        history.Add(DeckHelper.CloneRefence(mode.deck));
+        history.Add(DeckHelper.CloneReference(mode.deck));
         associatedCards.Add(DeckHelper.CloneListCardAssociate(mode.deck.deck));
 
         undoButton.interactable = true;

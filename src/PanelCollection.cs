@@ -183,7 +183,7 @@ public class PanelCollection
         int end = start + qntCards < items.Count ? start + qntCards : items.Count;
         Transform first = this.collection.transform.GetChild(2).GetChild(0);
         Transform second = this.collection.transform.GetChild(2).GetChild(1);
-        List<string> unLockCardsValue = GlobalSettings.LoadUnseedCards();
+        List<string> unLockCardsValue = GlobalSettings.LoadUnseenCards();
         DeleteChildsGameObject(first);
         DeleteChildsGameObject(second);
         for (int i = start, cont = 0; i < end; i++, cont++)

@@ -174,7 +174,7 @@ public class MenuTests
             Assert.Contains("ModeGame(Clone)/Klondike", screen);
 
             string code = Assert.Single(ManagerStore.dataStore.premiumCardCodes);
-            Assert.Equal(new[] { code }, GlobalSettings.LoadUnseedCards());
+            Assert.Equal(new[] { code }, GlobalSettings.LoadUnseenCards());
             Assert.Equal(1, Mission.MissionHelper.MissionInformation(Mission.MissionEnum.GeneralModel_Open10Envelopes).missionRecord.count);
             DataStore saved = JsonUtility.FromJson<DataStore>(PlayerPrefs.GetString("JSON_DATA_STORE"));
             Assert.Equal(0, saved.accountWonGames);
@@ -189,7 +189,7 @@ public class MenuTests
             Assert.Contains("Popup/Amount (0.00, 0.00) text=\"1/3\"", screen);
             screen = Play.Run("press Close", "show");
             Assert.DoesNotContain("New/Count", screen);
-            Assert.Empty(GlobalSettings.LoadUnseedCards());
+            Assert.Empty(GlobalSettings.LoadUnseenCards());
         });
     }
 

@@ -319,7 +319,7 @@ namespace Mission
 
             int completed = 0;
 
-            int completedAndNoClamed = 0;
+            int completedAndNotClaimed = 0;
 
             MissionInformation missionInformation = null;
 
@@ -342,7 +342,7 @@ namespace Mission
 
                     if (!missionInformation.missionRecord.isObtained)
                     {
-                        completedAndNoClamed++;
+                        completedAndNotClaimed++;
                     }
                 }
             }
@@ -364,7 +364,7 @@ namespace Mission
 
                     if (!missionInformation.missionRecord.isObtained)
                     {
-                        completedAndNoClamed++;
+                        completedAndNotClaimed++;
                     }
                 }
             }
@@ -386,12 +386,12 @@ namespace Mission
 
                     if (!missionInformation.missionRecord.isObtained)
                     {
-                        completedAndNoClamed++;
+                        completedAndNotClaimed++;
                     }
                 }
             }
 
-            return new MissionResume() { completed = completed, expired = expired , completedAndNotClaimed = completedAndNoClamed };
+            return new MissionResume() { completed = completed, expired = expired , completedAndNotClaimed = completedAndNotClaimed };
         }
 
         private static void SaveChanges()
