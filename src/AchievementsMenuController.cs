@@ -17,7 +17,7 @@ public class AchievementsMenuController : ViewMenuBarModal {
         achievements = ViewController.GetPrefab("Prefab/UI/RecordGame/Records");
         achievements.transform.SetParent(modal.transform);
         achievements.transform.localScale = Vector3.one;
-        achievements.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+        achievements.GetComponent<RectTransform>().localPosition = Vector3.zero;
 
         Transform parentButtons = achievements.transform.GetChild(0);
 
@@ -59,7 +59,7 @@ public class AchievementsMenuController : ViewMenuBarModal {
         if (recordsGames.Count > 0) {
             foreach (var item in recordsGames) {
                 GameObject PanelLineGameRecord = ViewController.GetPrefab("Prefab/UI/RecordGame/PanelTypeGame");
-                PanelLineGameRecord.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+                PanelLineGameRecord.GetComponent<RectTransform>().localPosition = Vector3.zero;
                 PanelLineGameRecord.transform.SetParent(parentRecords.transform);
                 PanelLineGameRecord.transform.localScale = Vector3.one;
 

@@ -43,9 +43,7 @@ public class AuxiliaryController
     public void ShowColumnsAuxiliary(bool ignoreAnimation = false)
     {
 
-        Dictionary<TypePile.PileType, FormatPositions> positionsAux = ModePositions.positions;
-
-        FormatPositions formatPositions = positionsAux[TypePile.PileType.Auxiliary];
+        FormatPositions formatPositions = ModePositions.positions[TypePile.PileType.Auxiliary];
 
         // One counter runs across all cells, so each card gets a sort layer above every card
         // placed before it.

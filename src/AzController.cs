@@ -37,8 +37,7 @@ public class AzController
     }
     public void ShowColumnsAz(bool ignoreAnimation = false)
     {
-        Dictionary<TypePile.PileType, FormatPositions> positionsAux = ModePositions.positions;
-        FormatPositions formatPositions = positionsAux[TypePile.PileType.Az];
+        FormatPositions formatPositions = ModePositions.positions[TypePile.PileType.Az];
         int sortLayer = 0;
 
         for (int i = 0; i < spotCardView.Count; i++)

@@ -35,9 +35,7 @@ public class BoardController
     public void ShowColumnsBoard(bool ignoreAnimation = false)
     {
 
-        Dictionary<TypePile.PileType, FormatPositions> positionsAux = ModePositions.positions;
-
-        FormatPositions formatPositions = positionsAux[TypePile.PileType.Board];
+        FormatPositions formatPositions = ModePositions.positions[TypePile.PileType.Board];
 
         int sortLayer = 0;
 
@@ -136,12 +134,8 @@ public class BoardController
     /// </summary>
     public static Vector3 CalculatePosition(int i, int j)
     {
-        Dictionary<TypePile.PileType, FormatPositions> positionsAux = ModePositions.positions;
+        FormatPositions formatPositions = ModePositions.positions[TypePile.PileType.Board];
 
-        FormatPositions formatPositions = positionsAux[TypePile.PileType.Board];
-
-        var coef = 0;
-
-        return new Vector3(formatPositions.x + formatPositions.moveX * i, formatPositions.y + (formatPositions.moveY + coef) * j, 0);
+        return new Vector3(formatPositions.x + formatPositions.moveX * i, formatPositions.y + formatPositions.moveY * j, 0);
     }
 }

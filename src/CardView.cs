@@ -101,8 +101,7 @@ public class CardView : MonoBehaviour, ICommunication, IClick
                 centerPoint.y + currentPosition.y,
                 0);
 
-            var _this = transform;
-            _this.position = lastPosition = newPosition;
+            transform.position = lastPosition = newPosition;
             UpdatePositionChildren(lastPosition - memory);
             // Lifts the dragged stack 1000 sorting orders above resting cards so it draws on top.
             ActiveLayerChildren(1000);

@@ -24,7 +24,7 @@ public class CollectionMenuController : ViewMenuBarModal {
 
 		PRINCIPAL.transform.SetParent (modal.transform);
 		PRINCIPAL.transform.localScale = Vector3.one;
-		PRINCIPAL.GetComponent<RectTransform> ().localPosition = new Vector3 (0, 0, 0);
+		PRINCIPAL.GetComponent<RectTransform> ().localPosition = Vector3.zero;
 
 
 		// Owned codes are linked to the blocks before the panels are built, so the panels can show

@@ -140,8 +140,7 @@ public static class DeckHelper
             cards.RemoveAt(index);
         }
 
-        cards = cardsDisorder;
-        return cards;
+        return cardsDisorder;
     }
 
     #region Compare Function

@@ -31,8 +31,7 @@ public class DiscardController {
         CardView cardView;
 
         int schema = 0;
-        Dictionary<TypePile.PileType, FormatPositions> FormatPositions = ModePositions.positions;
-        FormatPositions format = FormatPositions[TypePile.PileType.Discard];
+        FormatPositions format = ModePositions.positions[TypePile.PileType.Discard];
 
         if (mode.deck.discard == null) { return; }
 

@@ -32,7 +32,7 @@ public class DrawController {
         if (mode.deck.draw == null) { return; }
 
         spotCardView = ViewController.GetPrefab("Prefab/SpotCard");
-        spotCardView.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = (Sprite)ViewController.GetSprite("Sprites/Deck/Reset Slot");
+        spotCardView.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ViewController.GetSprite("Sprites/Deck/Reset Slot");
 
         spotCardView.GetComponent<SpotCardView>().spotCard = new SpotCard(TypePile.PileType.Draw, 0);
         spotCardView.AddComponent<Click>();
@@ -46,8 +46,7 @@ public class DrawController {
         GameObject card;
         CardView cardView;
 
-        Dictionary<TypePile.PileType, FormatPositions> FormatPositions = ModePositions.positions;
-        FormatPositions format = FormatPositions[TypePile.PileType.Draw];
+        FormatPositions format = ModePositions.positions[TypePile.PileType.Draw];
 
         // The spot stays at z 0, and cards keep their own z values.
         spotCardView.transform.position = new Vector3(format.x, format.y, 0);

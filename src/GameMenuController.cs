@@ -13,7 +13,7 @@ public class GameMenuController : ViewMenuBarModal {
     public override bool StartingModal(GameObject modal) {
         GameObject ModeGame = ViewController.GetPrefab("Prefab/UI/ModeGame");
         ModeGame.transform.SetParent(modal.transform);
-        ModeGame.transform.localScale = new Vector3(1, 1, 1);
+        ModeGame.transform.localScale = Vector3.one;
         ModeGame.GetComponent<RectTransform>().localPosition = Vector3.zero;
         return false;
     }

@@ -36,7 +36,7 @@ public class PrizeCoinController
         for (int j = 0; j < mode.deck.columnsAz.Count; j++)
             countCardAz += mode.deck.columnsAz[j].cards.Count;
 
-        float porcentage = ((float)countCardAz / (float)cardCount) * 100f;
+        float porcentage = ((float)countCardAz / cardCount) * 100f;
 
         if (porcentage > 15f && countCoins == 0) { countCoins++; return true; }
         if (porcentage > 30f && countCoins == 1) { countCoins++; return true; }

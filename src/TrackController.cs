@@ -14,13 +14,13 @@ public class TrackController : RootChild {
     private Dictionary<Card, GameObject> cards;
     private TrackView trackView;
     private Dictionary<TypePile.PileType, object> deckProperties;
-    private Dictionary<TypePile.PileType, System.Collections.Generic.List<GameObject>> deckSpotView;
+    private Dictionary<TypePile.PileType, List<GameObject>> deckSpotView;
     public Dictionary<GameObject, SpotCard> deckSpot;
 
     public event System.EventHandler UpdatedModel;
 
     //TrackController Independent 
-    public TrackController(Mode mode, Dictionary<Card, GameObject> cards, Dictionary<TypePile.PileType, System.Collections.Generic.List<GameObject>> deckSpotView, HelperGameController helperGameController) {
+    public TrackController(Mode mode, Dictionary<Card, GameObject> cards, Dictionary<TypePile.PileType, List<GameObject>> deckSpotView, HelperGameController helperGameController) {
         this.deckProperties = mode.deck.GetPropertiesByPileTypeAttribute();
         this.deckSpotView = deckSpotView;
         this.hintSolutions = new List<HintSolution>();
@@ -59,7 +59,7 @@ public class TrackController : RootChild {
     }
 
     //UnDo Hint TrackController
-    public TrackController(Mode mode, Dictionary<TypePile.PileType, System.Collections.Generic.List<GameObject>> deckSpotView, Dictionary<Card, GameObject> cards, Card card) {
+    public TrackController(Mode mode, Dictionary<TypePile.PileType, List<GameObject>> deckSpotView, Dictionary<Card, GameObject> cards, Card card) {
         this.deckProperties = mode.deck.GetPropertiesByPileTypeAttribute();
         this.deckSpotView = deckSpotView;
         this.hintSolutions = new List<HintSolution>();
@@ -92,7 +92,7 @@ public class TrackController : RootChild {
     private float time = 0;
     private bool hintStatus;
 
-    private System.Collections.Generic.List<HintSolution> hintSolutions;
+    private List<HintSolution> hintSolutions;
     private int indexHint;
     public int hintsUsed;
 
@@ -100,7 +100,7 @@ public class TrackController : RootChild {
     /// Each OrderExecute entry names a source pile type and the target pile types checked for it;
     /// the order of entries sets the order in which moves are gathered before ranking.
     /// </summary>
-    public System.Collections.Generic.List<HintSolution> FindTrack(bool filterSolutions = true) {
+    public List<HintSolution> FindTrack(bool filterSolutions = true) {
 
         switch (GlobalSettings.currentModeType) {
 
@@ -169,8 +169,7 @@ public class TrackController : RootChild {
 
         }
 
-        ListMovement = OrderSolutions(ListMovement, filterSolutions);
-        return ListMovement;
+        return OrderSolutions(ListMovement, filterSolutions);
     }
 
     /// <summary>

@@ -14,13 +14,13 @@ public abstract class ValidationRules
     public bool ValidateColor(Card cardTo, Card underCard)
     {
         // True when the colors differ.
-        return cardTo.color == underCard.color ? false : true;
+        return cardTo.color != underCard.color;
     }
 
     public bool ValidateValue(Card cardTo, Card underCard)
     {
         // A tableau step: cardTo is one below underCard, so a 6 goes on a 7.
-        return (int)cardTo.value + 1 == (int)underCard.value ? true : false;
+        return (int)cardTo.value + 1 == (int)underCard.value;
     }
 
     public bool ValidateLastCard(Card underCard, List<Card> underCardList)

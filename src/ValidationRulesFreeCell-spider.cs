@@ -80,7 +80,7 @@ public class ValidationRulesFreeCell : ValidationRules
                 return card == null ? false : ValidateDescendingColumn(card, cardList);
             case TypePile.PileType.Auxiliary:
                 // Any card in a free cell can always be taken, null included.
-                return card == null ? true : true;
+                return true;
         }
 
         return false;

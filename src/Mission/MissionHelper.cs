@@ -574,6 +574,6 @@ namespace Mission
 
         public MissionRecord missionRecord { get; private set; }
 
-        public Mission.Goal goal { get; private set; }
+        public Goal goal { get; private set; }
     }
 }
