@@ -33,7 +33,7 @@ public class Klondike : Mode
         deck.draw = new Pile();
         deck.draw.cards.AddRange(deckValue);
 
-        for (var i = 0; i < 4; ++i)
+        for (var i = 0; i < amountColumnsAz; ++i)
         {
             deck.columnsAz.Add(new Pile());
         }
