@@ -208,8 +208,8 @@ public class MainController {
 		scoreboardController.CalculatePoints();
 	}
 
-	public HistoryMovement lastHistory_1 = null;
-	public HistoryMovement lastHistory_2 = null;
+	public HistoryMovement lastHistoryBoard = null;
+	public HistoryMovement lastHistoryFreeCell = null;
 
 	/// <summary>
 	/// Checks tutorial missions after each model update; called before the score and history update
@@ -243,11 +243,11 @@ public class MainController {
 		}
 
 		var history = historyController.LastMove ();
-		// Handles each history entry once: lastHistory_1 remembers the last entry checked so
+		// Handles each history entry once: lastHistoryBoard remembers the last entry checked so
 		// repeated updates do not credit the same move twice.
-		if((history != null && lastHistory_1 == null) || (history != null && lastHistory_1.last != null && lastHistory_1.last != history.last))
+		if((history != null && lastHistoryBoard == null) || (history != null && lastHistoryBoard.last != null && lastHistoryBoard.last != history.last))
 		{
-			lastHistory_1 = history;
+			lastHistoryBoard = history;
 			Deck _new = history.last;
 			Deck old = history.old;
 
@@ -277,11 +277,11 @@ public class MainController {
 
 			case TypePile.ModeType.FreeCell:
 
-				// A separate marker from lastHistory_1, so the board check above does not stop
+				// A separate marker from lastHistoryBoard, so the board check above does not stop
 				// this free-cell check.
-				if((history != null && lastHistory_2 == null) || (history != null && lastHistory_2.last != null && lastHistory_2.last != history.last))
+				if((history != null && lastHistoryFreeCell == null) || (history != null && lastHistoryFreeCell.last != null && lastHistoryFreeCell.last != history.last))
 				{
-					lastHistory_2 = history;
+					lastHistoryFreeCell = history;
 					Deck _new = history.last;
 					Deck old = history.old;
 

@@ -251,13 +251,13 @@ namespace Mission
 
                     missionStore.threeDayMissionRecord.Remove(expiredMission);
 
-                    var assignedCoded = threeDayMission[missionStore.indexThreeDay % threeDayMission.Count].code;
+                    var assignedThreeDay = threeDayMission[missionStore.indexThreeDay % threeDayMission.Count].code;
 
-                    missionStore.threeDayMissionRecord.Add(new MissionRecord(assignedCoded, ModeTypeEnum.ThreeDay, toDay));
+                    missionStore.threeDayMissionRecord.Add(new MissionRecord(assignedThreeDay, ModeTypeEnum.ThreeDay, toDay));
 
                     missionStore.indexThreeDay++;
 
-                    var resultThreeDay  = MissionInformation(assignedCoded);
+                    var resultThreeDay  = MissionInformation(assignedThreeDay);
 
                     SaveChanges();
 
@@ -267,13 +267,13 @@ namespace Mission
 
                     missionStore.weeklyMissionRecord.Remove(expiredMission);
 
-                    var assignedCoded2 = weeklyMission[missionStore.indexWeekly % weeklyMission.Count].code;
+                    var assignedWeekly = weeklyMission[missionStore.indexWeekly % weeklyMission.Count].code;
 
-                    missionStore.weeklyMissionRecord.Add(new MissionRecord(assignedCoded2, ModeTypeEnum.Weekly, toDay));
+                    missionStore.weeklyMissionRecord.Add(new MissionRecord(assignedWeekly, ModeTypeEnum.Weekly, toDay));
 
                     missionStore.indexWeekly++;
 
-                    var resultWeekly = MissionInformation(assignedCoded2);
+                    var resultWeekly = MissionInformation(assignedWeekly);
 
                     SaveChanges();
 
@@ -291,13 +291,13 @@ namespace Mission
                         return null;
                     }
 
-                    var assignedCoded3 = tutorialMission[missionStore.indexTutorial % tutorialMission.Count].code;
+                    var assignedTutorial = tutorialMission[missionStore.indexTutorial % tutorialMission.Count].code;
 
-                    missionStore.tutorialMissionRecord.Add(new MissionRecord(assignedCoded3, ModeTypeEnum.Tutorial, toDay));
+                    missionStore.tutorialMissionRecord.Add(new MissionRecord(assignedTutorial, ModeTypeEnum.Tutorial, toDay));
 
                     missionStore.indexTutorial++;
 
-                    var resultTutorial = MissionInformation(assignedCoded3);
+                    var resultTutorial = MissionInformation(assignedTutorial);
 
                     SaveChanges();
 
