@@ -97,7 +97,7 @@ public class HelperGameController {
 
             float value = 395; //Valor completo animation.
             float increment = 30; // Paso animation.
-            float asigned = 0; // Movimiento del animation.
+            float assigned = 0; // Movimiento del animation.
 
             for (float i = 0; i < value; i += increment) {
 
@@ -105,18 +105,18 @@ public class HelperGameController {
 
                 if (i + increment >= value) {
 
-                    asigned = value - i;
+                    assigned = value - i;
 
                 } else {
 
-                    asigned = increment;
+                    assigned = increment;
 
                 }
 
                 if (!GlobalSettings.leftOrientation) {
-                    (panelBase.transform as RectTransform).localPosition += new Vector3(status ? -asigned : asigned, 0);
+                    (panelBase.transform as RectTransform).localPosition += new Vector3(status ? -assigned : assigned, 0);
                 } else {
-                    (panelBase.transform as RectTransform).localPosition += new Vector3(status ? asigned : -asigned, 0);
+                    (panelBase.transform as RectTransform).localPosition += new Vector3(status ? assigned : -assigned, 0);
                 }
 
             }

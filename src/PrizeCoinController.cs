@@ -36,12 +36,12 @@ public class PrizeCoinController
         for (int j = 0; j < mode.deck.columnsAz.Count; j++)
             countCardAz += mode.deck.columnsAz[j].cards.Count;
 
-        float porcentage = ((float)countCardAz / cardCount) * 100f;
+        float percentage = ((float)countCardAz / cardCount) * 100f;
 
-        if (porcentage > 15f && countCoins == 0) { countCoins++; return true; }
-        if (porcentage > 30f && countCoins == 1) { countCoins++; return true; }
-        if (porcentage > 45f && countCoins == 2) { countCoins++; return true; }
-        if (porcentage > 60f && countCoins == 3) { countCoins++; return true; }
+        if (percentage > 15f && countCoins == 0) { countCoins++; return true; }
+        if (percentage > 30f && countCoins == 1) { countCoins++; return true; }
+        if (percentage > 45f && countCoins == 2) { countCoins++; return true; }
+        if (percentage > 60f && countCoins == 3) { countCoins++; return true; }
         return false;
     }
 

@@ -61,16 +61,16 @@ public class Spider : Mode
         for (var i = 0; i < amountColumnsBoard; ++i)
         {
             var pile = new Pile();
-            var interationPile = 0;
+            var iterationPile = 0;
 
             // Columns 0–3 get 6 cards and the rest get 5. Ten columns take 4×6 + 6×5 = 54 cards,
             // and the remainder becomes the stock.
             if (i >= 0 && i <= 3)
-                interationPile = 6;
+                iterationPile = 6;
             else
-                interationPile = 5;
+                iterationPile = 5;
 
-            for (var j = 0; j < interationPile; ++j)
+            for (var j = 0; j < iterationPile; ++j)
             {
                 pile.AddCard(deckValue[j]);
                 deckValue.RemoveAt(j);

@@ -30,7 +30,7 @@ public class TrackView : MonoBehaviour
         active = false;
 
         activeInterpolation = true;
-        InstanciateElement(card);
+        InstantiateElement(card);
 
         StartCoroutine(Fade());
     }
@@ -48,9 +48,9 @@ public class TrackView : MonoBehaviour
         active = true;
     }
 
-    void InstanciateElement(GameObject card)
+    void InstantiateElement(GameObject card)
     {
-        this.card = InstanciateAll(card);
+        this.card = InstantiateAll(card);
         // Copies the child chain as nested objects so ActiveTransparent can follow it through
         // child index 1.
         this.card.transform.parent = this.transform;
@@ -69,7 +69,7 @@ public class TrackView : MonoBehaviour
     }
 
 
-    GameObject InstanciateAll(GameObject card)
+    GameObject InstantiateAll(GameObject card)
     {
         CardView _cardView = card.GetComponent<CardView>();
         GameObject item = Instantiate(card);

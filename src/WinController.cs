@@ -14,8 +14,8 @@ public class WinController {
     public void GenerateUI(ScoreboardController scoreboardController) {
 
         GameObject winUI = ViewController.GetPrefab("Prefab/UI/UI Win");
-        Canvas conffetiCanvas = ViewController.GetPrefab("Prefab/UI/Animation/Win/Win Effect").GetComponent<Canvas>();
-        conffetiCanvas.worldCamera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>();
+        Canvas confettiCanvas = ViewController.GetPrefab("Prefab/UI/Animation/Win/Win Effect").GetComponent<Canvas>();
+        confettiCanvas.worldCamera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>();
         winUI.GetComponent<Canvas>().worldCamera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>();
 
         Screen.orientation = Screen.orientation;
