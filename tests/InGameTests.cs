@@ -327,6 +327,7 @@ public class InGameTests
             // The stock deals its last card to the first column, the one before to the second.
             Swap(Play.Card("Heart Eight"), draw[draw.Count - 1]);
             Swap(Play.Card("Heart Eight"), draw[draw.Count - 2]);
+            Refresh();
             Tap(draw.Last());
             Assert.Equal(Color.white, Play.View(nine).transform.Find("Face").GetComponent<SpriteRenderer>().color);
             Assert.NotEqual(Color.white, Play.View(other).transform.Find("Face").GetComponent<SpriteRenderer>().color);
